@@ -31,8 +31,8 @@ public class TransformParser : MonoBehaviour
             Quaternion worldOrientation = p.Transform.rotation;
             // Passes the world-to-local matrix with unit scale, so shaders can turn world
             // positions into each transform's space.
-            Matrix4x4 getMatrix = Matrix4x4.Inverse(Matrix4x4.TRS(worldPosition, worldOrientation, Vector3.one));
-            m.SetMatrix(p.Name, getMatrix);
+            Matrix4x4 worldToLocal = Matrix4x4.Inverse(Matrix4x4.TRS(worldPosition, worldOrientation, Vector3.one));
+            m.SetMatrix(p.Name, worldToLocal);
         }  
 
     }
