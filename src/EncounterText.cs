@@ -22,7 +22,6 @@ public class EncounterText : MonoBehaviour
         for (int i = 0; i < texts.Length; i++)
         {
             string fullText = texts[i];
-            string currentText = "";
 
             RuntimeManager.PlayOneShot(audioEvents[i]);
 
@@ -30,8 +29,7 @@ public class EncounterText : MonoBehaviour
             // take 1.1 s.
             for (int j = 0; j <= fullText.Length; j++)
             {
-                currentText = fullText.Substring(0, j);
-                textBox.text = currentText;
+                textBox.text = fullText.Substring(0, j);
 
                 yield return new WaitForSeconds(delay);
             }

@@ -60,14 +60,12 @@ public class NarratorSpeech : MonoBehaviour
         for (int i = 0; i < texts.Length; i++)
         {
             string fullText = texts[i];
-            string currentText = "";
 
             RuntimeManager.PlayOneShot(audioEvents[i]);
 
             for (int j = 0; j <= fullText.Length; j++)
             {
-                currentText = fullText.Substring(0, j);
-                textBox.text = currentText;
+                textBox.text = fullText.Substring(0, j);
 
                 yield return new WaitForSeconds(delay);
             }

@@ -55,8 +55,7 @@ public class PlayerController : MonoBehaviour
         }
         // LerpSpeed is a fixed fraction per frame, not scaled by deltaTime, so smoothing depends
         // on frame rate.
-        Vector3 pos = Vector3.Lerp(transform.position, targetPos, LerpSpeed);
-        transform.position = pos;
+        transform.position = Vector3.Lerp(transform.position, targetPos, LerpSpeed);
     }
 
     void TowardsSpline()
