@@ -88,11 +88,6 @@ public class PlayerController : MonoBehaviour
 
         if (timer <= 0)
         {
-            if (encounterList.Count > 0)
-            {
-                encounterList.Clear();
-            }
-
             encounterList.Clear();
         }
     }
